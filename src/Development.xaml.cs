@@ -9,12 +9,9 @@ using System.Data.OleDb;
 
 using System.Data.OracleClient;
 
-using ReflectionStudio.Components.DataControls;
 
 using ReflectionStudio.Core;
-using ReflectionStudio.Core.Entities;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Components.Wizard;
 using ReflectionStudio.Components.UserControls;
 
 namespace WPFExcelReport

@@ -9,12 +9,9 @@ using System.Windows.Media.Animation;
 using System.Windows.Resources;
 
 using System.Data.OracleClient;
-using ReflectionStudio.Components.DataControls;
 
 using ReflectionStudio.Core;
-using ReflectionStudio.Core.Entities;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Components.ErrorHandling;
 
 namespace WPFExcelReport
 {

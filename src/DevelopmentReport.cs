@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using exExcel;
-using RASystem;
 using System.Collections;
-using BusinessFacade;
 using System;
-using DataAccess;
 
 namespace WPFExcelReport
 {

@@ -86,7 +86,7 @@ public class ExportTests
         string book = Book("品种订单排名");
         HSSFWorkbook earlier = new HSSFWorkbook();
         earlier.CreateSheet("0800");
-        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(book)));
+        new FileInfo(book).Directory.Create();
         using (FileStream fs = new FileStream(book, FileMode.Create, FileAccess.Write))
         {
             earlier.Write(fs);

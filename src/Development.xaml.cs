@@ -283,14 +283,17 @@ namespace WPFExcelReport
                 // 中文字转换
                 foreach (DataRow dwx in dsX.Tables["SIZING_TECHNOLOGY"].Rows)
                 {
-                    // Every column is passed through the GB2312 fix and stored back as a string,
-                    // so numeric and date columns become text too, and DBNull becomes an empty
-                    // string.
+                    // Every text column is passed through the GB2312 fix, and DBNull in it becomes
+                    // an empty string. Numeric and date columns are left as returned: an empty
+                    // string cannot be stored in them.
                     foreach (DataColumn dcx in dsX.Tables["SIZING_TECHNOLOGY"].Columns)
                     {                     
-                        byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                        string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                        dwx[dcx.ColumnName] = strDBConn;
+                        if (dcx.DataType == typeof(string))
+                        {
+                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
+                            dwx[dcx.ColumnName] = strDBConn;
+                        }
                      }
                 }
 
@@ -346,11 +349,15 @@ namespace WPFExcelReport
                 {
                     foreach (DataColumn dcx in dsX.Tables["ABPOS"].Columns)
                     {
-                        // All ABPOS columns are re-decoded, which also turns the order keys into
-                        // trimmed strings before they are used as GABEW parameters.
-                        byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                        string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                        dwx[dcx.ColumnName] = strDBConn;
+                        // All ABPOS text columns are re-decoded, which also trims the order keys
+                        // before they are used as GABEW parameters. Numeric and date columns are
+                        // left as returned: an empty string cannot be stored in them.
+                        if (dcx.DataType == typeof(string))
+                        {
+                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
+                            dwx[dcx.ColumnName] = strDBConn;
+                        }
                     }
                 }
 

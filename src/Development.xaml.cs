@@ -92,8 +92,8 @@ namespace WPFExcelReport
 
         private void Yarn_Inventory_Click(object sender, RoutedEventArgs e)
         {
-            // The button is hidden while the report runs so it can't be clicked twice. It is only
-            // shown again at the end of the try block, so after an exception it stays hidden.
+            // The button is hidden while the report runs so it can't be clicked twice. It is shown
+            // again at the end of the try block, or in the catch after an exception.
             this.Yarn_Inventory.Visibility = Visibility.Hidden;
             InitDataBinding();
 
@@ -147,6 +147,7 @@ namespace WPFExcelReport
             catch (Exception exc)
             {
                 Tracer.Error(exc.StackTrace, exc);               
+                this.Yarn_Inventory.Visibility = Visibility.Visible;
             }
         }
 
@@ -215,6 +216,7 @@ namespace WPFExcelReport
             catch (Exception exc)
             {
                 Tracer.Error(exc.StackTrace, exc);
+                this.SalesOrder_Customer.Visibility = Visibility.Visible;
             }
         }
 
@@ -258,6 +260,7 @@ namespace WPFExcelReport
             catch (Exception exc)
             {
                 Tracer.Error(exc.StackTrace, exc);
+                this.SalesOrder_Article.Visibility = Visibility.Visible;
             }
         }
 
@@ -313,6 +316,7 @@ namespace WPFExcelReport
             catch (Exception exc)
             {
                 Tracer.Error(exc.StackTrace, exc);
+                this.Sizing_Technology.Visibility = Visibility.Visible;
             }
         }
 
@@ -393,6 +397,7 @@ namespace WPFExcelReport
             catch (Exception exc)
             {
                 Tracer.Error(exc.StackTrace, exc);              
+                this.Yarn_Dyeing.Visibility = Visibility.Visible;
             }            
         }
 
@@ -464,6 +469,7 @@ namespace WPFExcelReport
             catch (Exception exc)
             {
                 Tracer.Error(exc.StackTrace, exc);
+                this.Finishing_Order.Visibility = Visibility.Visible;
             }
         }
     }

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using exExcel;
-using System.Collections;
 using System;
 
 namespace WPFExcelReport
 {
-    #region PlanningReport
+    #region DevelopmentReport
     public class DevelopmentReport : BaseReport
     {
         private string strCompany = "ZENVAREL";
@@ -51,7 +50,6 @@ namespace WPFExcelReport
         /// </summary>
         public void Yarn_Inventory_TO_EXCEL(string fileType)
         {
-            Queue queueBA = new Queue();
             // This appends to the inherited columns list and does not clear it first. If a second
             // export runs on the same instance, its names come after the ones already added.
             Yarn_Inventory_COLUMNS();
@@ -100,7 +98,6 @@ namespace WPFExcelReport
 
         public void SalesOrder_Customer_TO_EXCEL(string fileType)
         {
-            Queue queueBA = new Queue();
             SalesOrder_Customer_COLUMNS();
             string strBookName = "";
             string strSheetName = "";
@@ -133,7 +130,6 @@ namespace WPFExcelReport
 
         public void SalesOrder_Article_TO_EXCEL(string fileType)
         {
-            Queue queueBA = new Queue();
             SalesOrder_Article_COLUMNS();
             string strBookName = "";
             string strSheetName = "";
@@ -173,7 +169,6 @@ namespace WPFExcelReport
 
         public void Sizing_Technology_TO_EXCEL(string fileType)
         {
-            Queue queueBA = new Queue();
             Sizing_Technology_COLUMNS();
             string strBookName = "";
             string strSheetName = "";
@@ -214,7 +209,6 @@ namespace WPFExcelReport
 
         public void Yarn_Dyeing_TO_EXCEL(string fileType)
         {
-            Queue queueBA = new Queue();
             Yarn_Dyeing_COLUMNS();
             string strBookName = "";
             string strSheetName = "";
@@ -257,7 +251,6 @@ namespace WPFExcelReport
 
         public void Finishing_Order_TO_EXCEL(string fileType)
         {
-            Queue queueBA = new Queue();
             Finishing_Order_COLUMNS();
             string strBookName = "";
             string strSheetName = "";

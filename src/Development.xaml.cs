@@ -124,9 +124,8 @@ namespace WPFExcelReport
                         // ISO-8859-1 and decoding as gb2312 gives the Chinese text.
                         if (dcx.ColumnName == "SUPPLIER") 
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }                                               
                     }
                 }
@@ -185,16 +184,14 @@ namespace WPFExcelReport
                         // are left as returned.
                         if (dcx.ColumnName == "KDKUNDNA")
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
 
                         if (dcx.ColumnName == "VKPFARBE")
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
 
                     }
@@ -293,9 +290,8 @@ namespace WPFExcelReport
                     {                     
                         if (dcx.DataType == typeof(string))
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
                      }
                 }
@@ -358,9 +354,8 @@ namespace WPFExcelReport
                         // left as returned: an empty string cannot be stored in them.
                         if (dcx.DataType == typeof(string))
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
                     }
                 }
@@ -429,23 +424,20 @@ namespace WPFExcelReport
                         // fix in this view.
                         if (dcx.ColumnName == "ABPBESCHICH")
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
 
                         if (dcx.ColumnName == "COMPOSITION")
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
 
                         if (dcx.ColumnName == "FACTORY")
                         {
-                            byte[] btDBConn = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
-                            string strDBConn = Encoding.GetEncoding("gb2312").GetString(btDBConn);
-                            dwx[dcx.ColumnName] = strDBConn;
+                            byte[] btValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(dwx[dcx.ColumnName].ToString().Trim());
+                            dwx[dcx.ColumnName] = Encoding.GetEncoding("gb2312").GetString(btValue);
                         }
 
 
